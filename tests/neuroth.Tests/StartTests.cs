@@ -1,0 +1,44 @@
+using System.Reflection;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class StartTests
+{
+    [Fact]
+    public void window_draws_start_board_and_redraws_on_resize()
+    {
+        using (var main = new MainWin())
+        {
+            Assert.Equal(OthWin.banner, main.Text);
+            Assert.Equal(main.ClientSize.Width, main.win.img.Width);
+            Assert.Equal(1, OthWin.data[3, 3] & OthWin.data[4, 4]);
+            Assert.Equal(2, OthWin.data[4, 3] & OthWin.data[3, 4]);
+            main.ClientSize = new System.Drawing.Size(900, 700);
+            Assert.Equal(900, main.win.img.Width);
+            Assert.Equal(701, main.win.img.Height);
+        }
+    }
+
+    [Fact]
+    public void cuda_level_1_takes_the_move_forward_values_highest()
+    {
+        var brd = new Board();
+        var comp = new Comput(brd);
+        var neuro = (Neuro)typeof(Comput).GetField("neuro", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(comp);
+        int best = -1, xy = -1;
+        float max = Neuro.minneuro;
+        for (int i = 0; i < 64; i++)
+        {
+            if (brd.take(i) == 0) continue;
+            float f = neuro.forward(brd, i);
+            brd.untake();
+            if (f > max) { max = f; best = i; }
+        }
+        comp.setlevel(1);
+        comp.fcuda = 1;
+        Assert.Equal(1, comp.think(ref xy));
+        Assert.Equal(best, xy);
+        Assert.Equal(max, comp.maxf);
+    }
+}
