@@ -123,6 +123,7 @@ class Board
 		do
 		{
 			int l = k + j;
+			borddata[l] &= ~4;
 			if ((borddata[l] & 3) == 0)
 			{
 				check_player(j, l);
@@ -799,7 +800,7 @@ class Board
 		numArray = borddata;
 		do
 		{
-			num3 = numArray[num2 + index];
+			num3 = numArray[num2 + index] & 3;
 			if (num3 == 1)
 			{
 				num++;
