@@ -1,10 +1,22 @@
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 public class GameTests
 {
+    public GameTests() { fresh(); }
+
+    // no neuroth.dat and a registry key of the tests' own
+    internal static void fresh()
+    {
+        OthWin.regkey = "Neuroth tests";
+        Registry.CurrentUser.DeleteSubKeyTree("Software\\" + OthWin.regkey, false);
+        File.Delete(OthWin.datafile);
+    }
+
     // a click on the cell xy (row * 8 + column), found through OthWin.getpos
     internal static void click(MainWin main, int xy)
     {

@@ -5,6 +5,8 @@ using Xunit;
 
 public class StartTests
 {
+    public StartTests() { GameTests.fresh(); }
+
     [Fact]
     public void window_draws_start_board_and_redraws_on_resize()
     {
