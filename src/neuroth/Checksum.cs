@@ -38,7 +38,7 @@ class Checksum
             if (file != null) file.Close();
         }
 
-        uint wk_sumstring = (uint)int.Parse(sumstring);
+        ulong wk_sumstring = ulong.Parse(sumstring.Substring(0, 16));
         // キー文字列に対するCheck Sum
         for (i = 0; i < sumstring.Length; i++) 
             sum -= sumstring[i];
@@ -58,6 +58,8 @@ class Checksum
             return 0;
         }
         string sumstring2 = sum.ToString("d16");
+        // 文字列はUTF-16でプログラムに格納されている
+        byte[] key = System.Text.Encoding.Unicode.GetBytes(sumstring.Substring(0, 16)), key2 = System.Text.Encoding.Unicode.GetBytes(sumstring2);
 
         try
         {
@@ -71,28 +73,28 @@ class Checksum
                 c1 = fpi.ReadByte();
                 if (c1 == -1) break;
 
-                if (c1 != sumstring[0]) { fpo.WriteByte((byte)c1); }
+                if (c1 != key[0]) { fpo.WriteByte((byte)c1); }
                 else
                 {
                     wk_stringbuff = "" + (char)c1;
-                    for (c2 = 1; c2 < 16; c2++)
+                    for (c2 = 1; c2 < key.Length; c2++)
                     {
                         c1 = fpi.ReadByte();
                         wk_stringbuff += (char)c1;
-                        if (c1 != sumstring[c2]) break;
+                        if (c1 != key[c2]) break;
                     }
-                    if (c2 < 16)
+                    if (c2 < key.Length)
                     {
                         for (j = 0; j < wk_stringbuff.Length; j++)
                         {
                             fpo.WriteByte((byte)wk_stringbuff[j]);
                         }
                     }
-                    if (c2 == 16)
+                    if (c2 == key.Length)
                     { // 検索文字列と一致した場合
-                        for (i = 0; i < sumstring2.Length; i++)
+                        for (i = 0; i < key2.Length; i++)
                         {
-                            fpo.WriteByte((byte)sumstring2[i]);
+                            fpo.WriteByte(key2[i]);
                         }
                     }
                 }

@@ -42,6 +42,7 @@ public MainWin() {
     colors= group(new ToolStripMenuItem("&Color"), new string[] { "&Blue", "&Red", "&Green", "&Yellow" }, set_color);
     ToolStripMenuItem help= new ToolStripMenuItem("&Help");
     help.DropDownItems.Add("&About", null, delegate { MessageBox.Show(OthWin.usage, OthWin.banner); });
+    help.DropDownItems.Add("Check &Sum", null, check_sum);
     menu.Items.Add(help);
     MouseDown+= mouse_down;
     Controls.Add(menu);
@@ -147,6 +148,14 @@ protected override void OnFormClosed(FormClosedEventArgs e) {
     key.SetValue("cuda", comp.fcuda);
     key.Close();
     base.OnFormClosed(e);
+}
+
+// the program file's checksum update, writes neuroth.new
+public void check_sum(object sender, EventArgs e) {
+    if (MessageBox.Show(Checksum.danger, OthWin.banner, MessageBoxButtons.OKCancel) != DialogResult.OK) { return; }
+    if (MessageBox.Show(Checksum.complete, OthWin.banner, MessageBoxButtons.YesNo) != DialogResult.Yes) { return; }
+    Checksum cs= new Checksum();
+    cs.setsum(cs.checksum());
 }
 
 protected override void OnResize(EventArgs e) {
