@@ -1,5 +1,3 @@
-using System;
-
 // GPUに渡すニューロの重み (Neuro.cpu2cuda1)
 unsafe struct NEURO_DATA
 {

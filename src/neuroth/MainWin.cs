@@ -27,7 +27,6 @@ public MainWin() {
     comp.load(OthWin.datafile, ref xy, ref keyturn);
     mark(xy);
     RegistryKey key= Registry.CurrentUser.CreateSubKey("Software\\" + OthWin.regkey);
-    win.set_color((int)key.GetValue("color", 0));
     menu= new MenuStrip();
     ToolStripMenuItem game= new ToolStripMenuItem("&Game");
     game.DropDownItems.Add("&New Game", null, new_game);
@@ -50,7 +49,7 @@ public MainWin() {
     Text= OthWin.banner;
     set_level((int)key.GetValue("level", 1));
     set_cuda((int)key.GetValue("cuda", 0));
-    set_color(win.color);
+    set_color((int)key.GetValue("color", 0));
     ClientSize= new Size((int)key.GetValue("width", 640), (int)key.GetValue("height", 480));
     key.Close();
     play();
