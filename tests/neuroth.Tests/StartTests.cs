@@ -1,4 +1,3 @@
-using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -27,7 +26,7 @@ public class StartTests
     {
         var brd = new Board();
         var comp = new Comput(brd);
-        var neuro = (Neuro)typeof(Comput).GetField("neuro", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(comp);
+        var neuro = (Neuro)GameTests.field(comp, "neuro");
         int best = -1, xy = -1;
         float max = Neuro.minneuro;
         for (int i = 0; i < 64; i++)
