@@ -175,7 +175,7 @@ partial class Comput: IDisposable
         level = cp.level;
         nest = cp.nest;
         mintimes = cp.mintimes;
-        neuro = cp.neuro;        
+        neuro.copy(cp.neuro);        
     }
 
     //=========================================External

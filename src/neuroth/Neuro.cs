@@ -242,6 +242,16 @@ class Neuro
 
     }
     
+    // 重みだけを写す（スレッドごとに別のニューロで計算する）
+    public void copy(Neuro src)
+    {
+        System.Array.Copy(src.net12, net12, 192*256);
+        System.Array.Copy(src.net23, net23, 256);
+        System.Array.Copy(src.off1, off1, 192);
+        System.Array.Copy(src.off2, off2, 256);
+        System.Array.Copy(src.off3, off3, 1);
+    }
+    
     public float forward(Board brd, int xy)
     {
         int player = brd.player;

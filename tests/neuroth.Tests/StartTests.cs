@@ -42,4 +42,26 @@ public class StartTests
         Assert.Equal(best, xy);
         Assert.Equal(max, comp.maxf);
     }
+
+    [Fact]
+    public void neuro_level_1_values_each_move_as_one_search_alone_does()
+    {
+        var brd = new Board();
+        var comp = new Comput(brd);
+        var neuro = (Neuro)GameTests.field(comp, "neuro");
+        int best = -1, xy = -1;
+        comp.setlevel(1);
+        Assert.Equal(1, comp.think(ref xy));
+        int nest = (int)GameTests.field(comp, "nest");
+        float max = Neuro.minneuro;
+        for (int i = 0; i < 64; i++)
+        {
+            if (brd.take(i) == 0) continue;
+            float f = neuro.forward(brd, i) - neuro.neuromain(brd, nest);
+            brd.untake();
+            if (f > max) { max = f; best = i; }
+        }
+        Assert.Equal(best, xy);
+        Assert.Equal(max, comp.maxf);
+    }
 }
