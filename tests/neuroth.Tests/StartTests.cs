@@ -21,47 +21,31 @@ public class StartTests
         }
     }
 
+    // level 1 takes the move valued highest: on the CPU by forward less the search below it,
+    // on CUDA by forward alone
     [Fact]
-    public void cuda_level_1_takes_the_move_forward_values_highest()
+    public void level_1_values_each_move_as_one_search_alone_does_on_the_cpu_and_on_cuda()
     {
-        var brd = new Board();
-        var comp = new Comput(brd);
-        var neuro = (Neuro)GameTests.field(comp, "neuro");
-        int best = -1, xy = -1;
-        float max = Neuro.minneuro;
-        for (int i = 0; i < 64; i++)
+        foreach (int fcuda in new[] { 0, 1 })
         {
-            if (brd.take(i) == 0) continue;
-            float f = neuro.forward(brd, i);
-            brd.untake();
-            if (f > max) { max = f; best = i; }
+            var brd = new Board();
+            var comp = new Comput(brd);
+            var neuro = (Neuro)GameTests.field(comp, "neuro");
+            int best = -1, xy = -1;
+            comp.setlevel(1);
+            comp.fcuda = fcuda;
+            Assert.Equal(1, comp.think(ref xy));
+            int nest = (int)GameTests.field(comp, "nest");
+            float max = Neuro.minneuro;
+            for (int i = 0; i < 64; i++)
+            {
+                if (brd.take(i) == 0) continue;
+                float f = neuro.forward(brd, i) - (fcuda != 0 ? 0 : neuro.neuromain(brd, nest));
+                brd.untake();
+                if (f > max) { max = f; best = i; }
+            }
+            Assert.Equal(best, xy);
+            Assert.Equal(max, comp.maxf);
         }
-        comp.setlevel(1);
-        comp.fcuda = 1;
-        Assert.Equal(1, comp.think(ref xy));
-        Assert.Equal(best, xy);
-        Assert.Equal(max, comp.maxf);
-    }
-
-    [Fact]
-    public void neuro_level_1_values_each_move_as_one_search_alone_does()
-    {
-        var brd = new Board();
-        var comp = new Comput(brd);
-        var neuro = (Neuro)GameTests.field(comp, "neuro");
-        int best = -1, xy = -1;
-        comp.setlevel(1);
-        Assert.Equal(1, comp.think(ref xy));
-        int nest = (int)GameTests.field(comp, "nest");
-        float max = Neuro.minneuro;
-        for (int i = 0; i < 64; i++)
-        {
-            if (brd.take(i) == 0) continue;
-            float f = neuro.forward(brd, i) - neuro.neuromain(brd, nest);
-            brd.untake();
-            if (f > max) { max = f; best = i; }
-        }
-        Assert.Equal(best, xy);
-        Assert.Equal(max, comp.maxf);
     }
 }
