@@ -117,7 +117,6 @@ class Board
 	private void checktake()
 	{
 		int j;
-		int turn = this.turn;
 		j = 0;
 		int k = turn << 6;
 		do
@@ -358,35 +357,35 @@ class Board
 	public byte[] str2stream(string str)
 	{
 		int i;
-		byte[] buffer1 = new byte[str.Length];
+		byte[] result = new byte[str.Length];
 		i = 0;
 		if (i < str.Length)
 		{
 			do
 			{
-				buffer1[i] = (byte)str[i];
+				result[i] = (byte)str[i];
 				i++;
 			}
 			while (i < str.Length);
 		}
-		return buffer1;
+		return result;
 	}
 
 	public string stream2str(byte[] str)
 	{
 		int i;
-		string text1 = null;
+		string result = null;
 		i = 0;
 		if (i < str.Length)
 		{
 			do
 			{
-				text1 = text1 + ("" + ((char)str[i]));
+				result = result + ("" + ((char)str[i]));
 				i++;
 			}
 			while (i < str.Length);
 		}
-		return text1;
+		return result;
 	}
 
 	public int xy2n(int x, int y)
@@ -396,16 +395,15 @@ class Board
 
 	public void n2xy(int xy, ref int x, ref int y)
 	{
-		int num = xy >> 3;
-		y = num;
-		x = xy - (num << 3);
+		y = xy >> 3;
+		x = xy - (y << 3);
 	}
 
 	public void swapplayer()
 	{
-		int num = player;
+		int temp = player;
 		player = revplayer;
-		revplayer = num;
+		revplayer = temp;
 		checktake();
 	}
 
@@ -737,20 +735,15 @@ class Board
 
 	public int untake()
 	{
-		int num;
-		int num2;
-		int turn = this.turn;
 		if (turn < 1)
 		{
 			return 0;
 		}
-		num2 = turn - 1;
-		this.turn = num2;
-		num = revplayer;
-		if ((borddata[(num2 << 6) + num] & 0x10) != 0)
+		turn--;
+		if ((borddata[(turn << 6) + revplayer] & 0x10) != 0)
 		{
-			player = num;
-			revplayer = 3 - num;
+			player = revplayer;
+			revplayer = 3 - player;
 		}
 		return 1;
 	}
@@ -758,7 +751,7 @@ class Board
 	public int pass()
 	{
 		int i;
-		int num2;
+		int temp;
 		int index = turn << 6;
 		for (i = 0; i < 0x40; i++)
 		{
@@ -767,9 +760,9 @@ class Board
 				return 0;
 			}
 		}
-		num2 = player;
+		temp = player;
 		player = revplayer;
-		revplayer = num2;
+		revplayer = temp;
 		checktake();
 		return 1;
 	}
@@ -790,121 +783,118 @@ class Board
 
 	public int count()
 	{
-		int num;
-		int num2;
-		int num3;
-		int[] numArray;
+		int sum;
+		int i;
+		int stone;
 		int index = turn << 6;
-		num = 0;
-		num2 = 0;
-		numArray = borddata;
+		sum = 0;
+		i = 0;
 		do
 		{
-			num3 = numArray[num2 + index] & 3;
-			if (num3 == 1)
+			stone = borddata[i + index] & 3;
+			if (stone == 1)
 			{
-				num++;
+				sum++;
 			}
-			else if (num3 == 2)
+			else if (stone == 2)
 			{
-				num--;
+				sum--;
 			}
-			num2++;
+			i++;
 		}
-		while (num2 < 0x40);
-		return num;
+		while (i < 0x40);
+		return sum;
 	}
 
 	public int normthink(int nest)
 	{
-		int num3 = -100000000;
+		int maxi = -100000000;
 		for (int i = 0; i < 0x40; i++)
 		{
-			int num5 = this.take(i);
-			if (num5 != 0)
+			int score = this.take(i);
+			if (score != 0)
 			{
 				times += 1;
-				int num4 = normnum[i];
-				num5 = num4 - num5;
-				num5--;
+				score = normnum[i] - score;
+				score--;
 				if (nest > 0)
 				{
-					num5 += 1 - this.normthink(nest - 1);
+					score += 1 - this.normthink(nest - 1);
 				}
 				this.untake();
-				if (num5 >= num3)
+				if (score >= maxi)
 				{
-					num3 = num5;
+					maxi = score;
 				}
 			}
 		}
-		if (num3 <= -100000000)
+		if (maxi <= -100000000)
 		{
-			num3 = -100;
+			maxi = -100;
 		}
-		return num3;
+		return maxi;
 	}
 
 	public int allthink()
 	{
-		int num;
-		int num2 = -100000000;
-		for (num = 0; num < 0x40; num++)
+		int i;
+		int maxi = -100000000;
+		for (i = 0; i < 0x40; i++)
 		{
-			if (this.take(num) != 0)
+			if (this.take(i) != 0)
 			{
-				int num3 = -this.allthink();
+				int score = -this.allthink();
 				this.untake();
-				if (num3 >= num2)
+				if (score >= maxi)
 				{
-					num2 = num3;
+					maxi = score;
 				}
 			}
 		}
-		if (num2 == -100000000)
+		if (maxi == -100000000)
 		{
-			int player = this.player;
+			int temp = this.player;
 			this.player = this.revplayer;
-			this.revplayer = player;
+			this.revplayer = temp;
 			this.checktake();
-			for (num = 0; num < 0x40; num++)
+			for (i = 0; i < 0x40; i++)
 			{
-				if (this.take(num) != 0)
+				if (this.take(i) != 0)
 				{
-					int num5 = -this.allthink();
+					int score = -this.allthink();
 					this.untake();
-					if (num5 >= num2)
+					if (score >= maxi)
 					{
-						num2 = num5;
+						maxi = score;
 					}
 				}
 			}
-			int revplayer = this.player;
+			temp = this.player;
 			this.player = this.revplayer;
-			this.revplayer = revplayer;
+			this.revplayer = temp;
 			this.checktake();
-			if (num2 == -100000000)
+			if (maxi == -100000000)
 			{
 				if (this.player == 1)
 				{
-					num2 = this.count();
+					maxi = this.count();
 				}
 				else
 				{
-					num2 = -this.count();
+					maxi = -this.count();
 				}
 			}
 			else
 			{
-				num2 = -num2;
+				maxi = -maxi;
 			}
 		}
-		return num2;
+		return maxi;
 	}
 
 	public int save(FileStream fout, ref int xy, ref int keyturn)
 	{
-		string str = "Neuroth" + " End of Board Data\n" + "";
+		string str = "Neuroth End of Board Data\n";
 		try
 		{
 			this.writedata(fout, borddata, 0x3d, 0x40);
@@ -924,20 +914,20 @@ class Board
 
 	public int load(FileStream fin, ref int xy, ref int keyturn)
 	{
-		byte[] buffer1;
-		int num;
-		string text1 = "Neuroth";
-		buffer1 = new byte[text1.Length];
+		byte[] wk_byte;
+		int c;
+		string wk_head = "Neuroth";
+		wk_byte = new byte[wk_head.Length];
 		try
 		{
 			while (true)
 			{
-				num = fin.ReadByte();
-				if (num == 10)
+				c = fin.ReadByte();
+				if (c == 10)
 				{
 					break;
 				}
-				if (num == -1)
+				if (c == -1)
 				{
 					this.clean();
 					return 0;
@@ -949,14 +939,14 @@ class Board
 			revplayer = this.readdata(fin);
 			xy = this.readdata(fin);
 			keyturn = this.readdata(fin);
-			fin.Read(buffer1, 0, buffer1.Length);
+			fin.Read(wk_byte, 0, wk_byte.Length);
 		}
 		catch (Exception)
 		{
 			this.clean();
 			return 0;
 		}
-		if (this.stream2str(buffer1) != text1)
+		if (this.stream2str(wk_byte) != wk_head)
 		{
 			this.clean();
 			return 0;
