@@ -31,7 +31,7 @@ partial class Comput: IDisposable
         {
             for (i = 0; i < 64; i++)
             {
-                hyoka[i] = -100000000; t[i] = null;
+                hyoka[i] = Board.minpass; t[i] = null;
                 if ((tk = brd.take(i)) == 0) continue;
                 hyoka[i] = Board.normnum[i] - tk - 1;
                 brd_ptr[i] = new Board(brd);
@@ -42,7 +42,7 @@ partial class Comput: IDisposable
                 t[i] = newthr; newthr.Start();
                 brd.untake();
             }
-            maxi = -100000000;
+            maxi = Board.minpass;
             for (i = 0; i < 64; i++)
             {
                 if (t[i] == null) continue;
@@ -51,11 +51,11 @@ partial class Comput: IDisposable
                   maxi = hyoka[i]; xy = i;
                 }
             }
-            if (maxi == -100000000) break; // パスだね　「maxi<0」は間違い
+            if (maxi == Board.minpass) break; // パスだね　「maxi<0」は間違い
             if ((Board.times < mintimes) && (stime++ < 10)) { nest++; continue; }
             break;
         }
-        if (maxi == -100000000) return 0;
+        if (maxi == Board.minpass) return 0;
         return 1;
     }
 
@@ -121,7 +121,7 @@ partial class Comput: IDisposable
             t[x] = newthr; newthr.Start();
             brd.untake();
         }
-        maxi = -100000000;
+        maxi = Board.minpass;
         for (y = 0; y < 64; y++)
         {
             if (t[y] == null) continue;
@@ -131,7 +131,7 @@ partial class Comput: IDisposable
                 maxi = hyoka[y]; xy = y;
             }
         }
-        if (maxi == -100000000) return 0;// パスしている
+        if (maxi == Board.minpass) return 0;// パスしている
         return 1;
     }
 
@@ -154,7 +154,7 @@ partial class Comput: IDisposable
         level = 1;
         mintimes = 0;
         nest = 0;
-        maxi = -100000000;
+        maxi = Board.minpass;
         maxf = Neuro.minneuro;
         brd = board;
         neuro = new Neuro();

@@ -342,7 +342,7 @@ class Board
 	public Board(Board brd)
 	{
 		borddata = new int[3904];
-		Array.Copy(brd.borddata, borddata, 0xf40L);
+		Array.Copy(brd.borddata, borddata, borddata.Length);
 		turn = brd.turn;
 		player = brd.player;
 		revplayer = brd.revplayer;
@@ -424,7 +424,7 @@ class Board
 
 	public void clean()
 	{
-		Array.Clear(borddata, 0, 0xf40);
+		Array.Clear(borddata, 0, borddata.Length);
 		borddata[36] = 1;
 		borddata[27] = 1;
 		borddata[28] = 2;
@@ -808,7 +808,7 @@ class Board
 
 	public int normthink(int nest)
 	{
-		int maxi = -100000000;
+		int maxi = minpass;
 		for (int i = 0; i < 0x40; i++)
 		{
 			int score = this.take(i);
@@ -828,9 +828,9 @@ class Board
 				}
 			}
 		}
-		if (maxi <= -100000000)
+		if (maxi <= minpass)
 		{
-			maxi = -100;
+			maxi = -passnum;
 		}
 		return maxi;
 	}
@@ -838,7 +838,7 @@ class Board
 	public int allthink()
 	{
 		int i;
-		int maxi = -100000000;
+		int maxi = minpass;
 		for (i = 0; i < 0x40; i++)
 		{
 			if (this.take(i) != 0)
@@ -851,7 +851,7 @@ class Board
 				}
 			}
 		}
-		if (maxi == -100000000)
+		if (maxi == minpass)
 		{
 			int temp = this.player;
 			this.player = this.revplayer;
@@ -873,7 +873,7 @@ class Board
 			this.player = this.revplayer;
 			this.revplayer = temp;
 			this.checktake();
-			if (maxi == -100000000)
+			if (maxi == minpass)
 			{
 				if (this.player == 1)
 				{
