@@ -24,7 +24,7 @@ static unsafe class Cuda
         int player = io->size, revp = 3 - player;
         float[] in1 = new float[192];
         float[] mid = new float[256];
-        float ripu = 0.0f, g;
+        float sum = 0.0f, g;
         int seek, bp, p, j, k;
 
         in1[d->rot[xy * 65]] = 1.0f;
@@ -45,7 +45,7 @@ static unsafe class Cuda
             g = sigmo(d->off1[j] + in1[j]);
             for (k = 0; k < 256; k++) mid[k] += d->net12[j * 256 + k] * g;
         }
-        for (k = 0; k < 256; k++) ripu += d->net23[k] * sigmo(d->off2[k] + mid[k]);
-        return ripu;
+        for (k = 0; k < 256; k++) sum += d->net23[k] * sigmo(d->off2[k] + mid[k]);
+        return sum;
     }
 }

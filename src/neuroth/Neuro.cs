@@ -87,7 +87,7 @@ class Neuro
         byte[] sd = new byte[4];
         int sdi;
         sbyte sp;
-        int t,r;
+        int r;
         float data1;
         
         for (r = 0; r < n; r++)
@@ -134,7 +134,7 @@ class Neuro
              26,-1,-1,-1,-1,-1,30,-1,
              27,-1,-1,-1,-1,-1,-1,31};
         int np,sp,i,j;
-        int n,s,x,y;
+        int n,x,y;
 
         rot = new int[4096];
         
@@ -218,7 +218,6 @@ class Neuro
     
     public void init()
     {
-        float f;
         int p, n;
         int i, j, k;
 
@@ -257,44 +256,34 @@ class Neuro
         int player = brd.player;
         int revp = brd.revplayer;
 
-        float sp, ripu;
-        float[] syn1;
+        float sum;
         int seek;
         int bp, rpt;
-        float x, g, u;
-        int m, rx, i, kx;
-        int q, j, k, n;
-        int rgqn;
-        int[] rot_p_s;
-        float[] n12p,n23p, off1p, off2p, s1_p, s2_p, d1_p, d2_p;
-        float wk_delta1, wk_delta2;
+        float x, g;
+        int m, j, k;
         
         // まずは初期化
         System.Array.Clear(syna1, 0, 192);
         
-        sp = syna1[rot[xy*65]] = 1.0f;
-        syn1 = syna1;
-        rot_p_s = rot;
-        rgqn = xy*64;
-        n12p = net12;
-        for (ripu = 0.0f, rpt = 0; rpt < 64; rpt++) {
-            seek = rot_p_s[rgqn+rpt];
+        syna1[rot[xy*65]] = 1.0f;
+        for (sum = 0.0f, rpt = 0; rpt < 64; rpt++) {
+            seek = rot[xy*64+rpt];
             if (seek < 0) continue;
             bp = brd.realdata(rpt);
             if ((bp & player) != 0) {
-                syn1[seek+1*64] = 1.0f;
+                syna1[seek+1*64] = 1.0f;
             }
             else if ((bp & revp) != 0) {
-                syn1[seek+3*32] = 1.0f;
+                syna1[seek+3*32] = 1.0f;
                 if ((bp & 8) != 0) { // まだX先を取っていない        		
-                    syn1[seek+5*32] = 1.0f;
+                    syna1[seek+5*32] = 1.0f;
                 }
             }
             else {
-                syn1[seek+2*64] = 1.0f;
+                syna1[seek+2*64] = 1.0f;
 
                 if ((bp & 4) != 0) { // まだX先に置いてない
-                    syn1[seek+32] = 1.0f;                    
+                    syna1[seek+32] = 1.0f;                    
                 }
             }
         }
@@ -306,95 +295,74 @@ class Neuro
             g = (x < -6.0f ? 0.0f : (x > 6.0f ? 1.0f : 1.0f / ((float)(System.Math.Exp(x * -3.0f)) + 1.0f)));
             syna1[j] = g;
             for (k = 0; k < 256; k++) {
-                syna2[k] += n12p[j*256+k] * g;
+                syna2[k] += net12[j*256+k] * g;
             }
         }
         for (m = 0; m < 256; m++) {
             syna2[m] = sigmo(off2[m] + syna2[m]);
-            ripu += net23[m]*syna2[m];
+            sum += net23[m]*syna2[m];
         }
-        syna3[0] = sigmo(off3[0] + ripu);
+        syna3[0] = sigmo(off3[0] + sum);
         
-        return ripu;
+        return sum;
     }
 
     public void backanno(Board brd, int xy, float teach)
     {
         forward(brd, xy);
 
-        float mam;
-        int q, xm, j, k, hasi, r, mai;
-        int qip,qipk;
-        float[] phh;
-        float tkid, iyd;
-        float[] stk, soto;
-        float[] mam1, mam2, mam3;
-        float[] off1p, off2p, off3p;
-        float[] net12p, net23p;
-        float wk_delta1, wk_delta2, wk_delta3;
-        float delta_iy;
-        float delta_h;
-        float delta_sod;
-        byte sids;
-        float siy, sio;
+        int j, k;
+        int row;
+        float wk_scale, wk_net12, wk_off1;
+        byte sign;
+        float wk_net23, wk_off2;
         float sm;
 
-        mam3 = syna3;
-        phh = delta3;
-        soto = delta2;
-        stk = delta1;
-        off1p = off1; off2p = off2; off3p = off3;
+        if ((delta3[0] = teach - syna3[0]) > 0.0f) sign = 1;
+        else sign = 0;
         
-        if ((phh[0] = teach - mam3[0]) > 0.0f) sids = 1;
-        else sids = 0;
-        
-        if(((mam3[0] > 0.5f) ? 1:0) == (sids & 1)) {
-		    phh[0] *= (mam3[0]<0.0f ? 0.0f : (mam3[0] > 1.0f ? 0.0f : (1.0f - mam3[0]) * (mam3[0] * 3.0f)));
+        if(((syna3[0] > 0.5f) ? 1:0) == (sign & 1)) {
+		    delta3[0] *= (syna3[0]<0.0f ? 0.0f : (syna3[0] > 1.0f ? 0.0f : (1.0f - syna3[0]) * (syna3[0] * 3.0f)));
         }
-	    else { phh[0] *= 0.75f; }
+	    else { delta3[0] *= 0.75f; }
 
 	    /* learning */	      
-	    off3p[0] = filter((phh[0] * 0.01f) + off3p[0], 1.0f);
+	    off3[0] = filter((delta3[0] * 0.01f) + off3[0], 1.0f);
 
-	    net23p = net23; mam2 = syna2;
 	    for (j = 0; j < 256; ) {
-	        soto[j] = net23p[j] * phh[0];
+	        delta2[j] = net23[j] * delta3[0];
 
-	        if (((mam2[j] > 0.5f) ? 1:0)== ((soto[j] > 0.0f ? 1:0))) {
-                sm = mam2[j];
-                soto[j] *= (sm<0.0f ? 0.0f : (sm > 1.0f ? 0.0f : (1.0f - sm) * (sm * 3.0f)));
-	        } else { soto[j] *= 0.75f; }
+	        if (((syna2[j] > 0.5f) ? 1:0)== ((delta2[j] > 0.0f ? 1:0))) {
+                sm = syna2[j];
+                delta2[j] *= (sm<0.0f ? 0.0f : (sm > 1.0f ? 0.0f : (1.0f - sm) * (sm * 3.0f)));
+	        } else { delta2[j] *= 0.75f; }
 
-	        siy = mam2[j] * (phh[0] * 0.015f) + net23p[j];
-            net23p[j] = filter(siy, 1.0f);
-            sio = soto[j] * 0.01f + off2p[j];
-		    off2p[j] = filter(sio, 1.0f);
+	        wk_net23 = syna2[j] * (delta3[0] * 0.015f) + net23[j];
+            net23[j] = filter(wk_net23, 1.0f);
+            wk_off2 = delta2[j] * 0.01f + off2[j];
+		    off2[j] = filter(wk_off2, 1.0f);
 	        j++;
 	    }
-	    mai = 192;
-        net12p = net12; mam1 = syna1;
-        iyd = 0.01f;
-        qipk = 0;
-        wk_delta1 = (float)(1.0f / System.Math.Sqrt(256.0));
+        row = 0;
+        wk_scale = (float)(1.0f / System.Math.Sqrt(256.0));
 	    for(j=0;j<192;){
-	        stk[j]=0.0f;
-            off1p = off1;
+	        delta1[j]=0.0f;
 	        for(k = 0; k < 256;) {
-	            stk[j] += soto[k] * net12p[qipk + k];
-	            wk_delta2 = soto[k] * 0.015f * mam1[j] + net12p[qipk + k];
-	            net12p[qipk + k] = filter(wk_delta2, 1.0f);
+	            delta1[j] += delta2[k] * net12[row + k];
+	            wk_net12 = delta2[k] * 0.015f * syna1[j] + net12[row + k];
+	            net12[row + k] = filter(wk_net12, 1.0f);
                 k++; 
             }
 
-	        if (((mam1[j] > 0.5f) ? 1:0)== ((stk[j] > 0.0f ? 1:0))) {
-              sm = mam1[j];
-              stk[j] *= (sm<0.0f ? 0.0f : (sm > 1.0f ? 0.0f : (1.0f - sm) * (sm * 3.0f)))*wk_delta1;
+	        if (((syna1[j] > 0.5f) ? 1:0)== ((delta1[j] > 0.0f ? 1:0))) {
+              sm = syna1[j];
+              delta1[j] *= (sm<0.0f ? 0.0f : (sm > 1.0f ? 0.0f : (1.0f - sm) * (sm * 3.0f)))*wk_scale;
         }
-	        else { stk[j] *= wk_delta1; stk[j] *= 0.75f; }
+	        else { delta1[j] *= wk_scale; delta1[j] *= 0.75f; }
           		
-            wk_delta3 = stk[j] * iyd + off1p[j];
-            off1p[j] = filter(wk_delta3, 1.0f);
-            qipk += 256;
+            wk_off1 = delta1[j] * 0.01f + off1[j];
+            off1[j] = filter(wk_off1, 1.0f);
+            row += 256;
             j++;
         }
 
