@@ -87,8 +87,8 @@ void resize() {
         H= W;
         for (i= 0; i <= 8; i++){
             for (j= 0; j <= 8; j++){
-                x[i, j]= (int) W * i / 8;
-                y[i, j]= (int) H * (8 - j) / 8 + M;
+                x[i, j]= W * i / 8;
+                y[i, j]= H * (8 - j) / 8 + M;
             }
         }
     }
@@ -213,8 +213,8 @@ public void redraw(int win_w, int win_h, int menu_h) {
         Font fn = new Font("Arial Narrow", W / 64 + 8);
         float wdt= g.MeasureString(msg, fn).Width;
         float hgt= g.MeasureString(msg, fn).Height;
-        float sx= ((float) W - wdt) * 0.5f;
-        float sy= ((float) H - hgt) * 0.5f + M;
+        float sx= (W - wdt) * 0.5f;
+        float sy= (H - hgt) * 0.5f + M;
         float bhgt= hgt + 20;
         float bwdt= wdt + 20;
         g.FillRectangle(@base, sx - 10, sy - 10, bwdt, bhgt);
@@ -231,7 +231,7 @@ public void redraw(int win_w, int win_h, int menu_h) {
 public void set_color(int c) {
     color= c;
     if (c == 0) {
-        Color cc = new Color();
+        Color cc;
         cc= Color.FromArgb(192, 128, 128, 255);
         @base= new SolidBrush(cc);
         cc= Color.FromArgb(224, 192, 192, 255);
@@ -240,7 +240,7 @@ public void set_color(int c) {
         dark= new Pen(cc, 2);
     }
     if (c == 1) {
-        Color cc = new Color();
+        Color cc;
         cc= Color.FromArgb(192, 255, 128, 128);
         @base= new SolidBrush(cc);
         cc= Color.FromArgb(224, 255, 192, 192);
@@ -249,7 +249,7 @@ public void set_color(int c) {
         dark= new Pen(cc, 2);
     }
     if (c == 2) {
-        Color cc = new Color();
+        Color cc;
         cc= Color.FromArgb(192, 128, 255, 128);
         @base= new SolidBrush(cc);
         cc= Color.FromArgb(224, 192, 255, 192);
@@ -258,7 +258,7 @@ public void set_color(int c) {
         dark= new Pen(cc, 2);
     }
     if (c == 3) {
-        Color cc = new Color();
+        Color cc;
         cc= Color.FromArgb(192, 255, 255, 128);
         @base= new SolidBrush(cc);
         cc= Color.FromArgb(224, 255, 255, 192);
@@ -266,22 +266,22 @@ public void set_color(int c) {
         cc= Color.FromArgb(128, 128, 128, 64);
         dark= new Pen(cc, 2);
     }
-    Color c0 = new Color();
+    Color c0;
     c0= Color.FromArgb(255, 0, 0, 0);
     backblack= new SolidBrush(c0);
-    Color b0 = new Color();
+    Color b0;
     b0= Color.FromArgb(096, 0, 0, 0);
     b[0]= new SolidBrush(b0);
-    Color b1 = new Color();
+    Color b1;
     b1= Color.FromArgb(128, 0, 0, 0);
     b[1]= new SolidBrush(b1);
-    Color b2 = new Color();
+    Color b2;
     b2= Color.FromArgb(160, 0, 0, 0);
     b[2]= new SolidBrush(b2);
-    Color b3 = new Color();
+    Color b3;
     b3= Color.FromArgb(192, 0, 0, 0);
     b[3]= new SolidBrush(b3);
-    Color wcolor= new Color();
+    Color wcolor;
     wcolor= Color.FromArgb(096, 255, 255, 255);
     w[0]= new SolidBrush(wcolor);
     wcolor= Color.FromArgb(128, 255, 255, 255);
