@@ -63,7 +63,7 @@ partial class Comput: IDisposable
     private int neuromain(ref int xy)
     {
         int x, y;
-        int nruut = 0; Neuro.times = 0;
+        int stime = 0; Neuro.times = 0;
         float[] hyoka = new float[64];
         Thread[] t = new Thread[64];
         Comput[] p_ptr = new Comput[64];
@@ -93,7 +93,7 @@ partial class Comput: IDisposable
                 }
             }
             if (maxf <= Neuro.minneuro) break;
-            if ((Neuro.times < mintimes) && ((nruut++) < 10)) { nest++; continue; }
+            if ((Neuro.times < mintimes) && ((stime++) < 10)) { nest++; continue; }
             return 1;
         }
         return 0; // パスしている
